@@ -1,0 +1,1 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeFile="JpegImage.aspx.cs" Inherits="JpegImage" %>
