@@ -8,7 +8,7 @@ field() { sed -n "s/.*id=\"$1\" value=\"\([^\"]*\)\".*/\1/p" $T/p; }
 post() { curl -s -c $T/j -b $T/j $U/EndUser/frmResendActivation.aspx --data-urlencode __VIEWSTATE="$(field __VIEWSTATE)" --data-urlencode __EVENTVALIDATION="$(field __EVENTVALIDATION)" "$@" >$T/p; }
 image() { curl -s -b $T/j -o $T/$1.jpg -w '%{content_type}' $U/JpegImage.aspx; }
 code() { image c >/dev/null; tesseract $T/c.jpg stdout --psm 7 -c tessedit_char_whitelist=0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZ 2>/dev/null | tr -dc A-Z0-9; }
-send() { open; for i in 1 2 3 4 5; do post --data-urlencode txtLoginId="$1" --data-urlencode txtEmailId="$2" --data-urlencode txtCode="$(code)" -d btnSend=Send; has 'does not match' || return 0; done; }
+send() { open; for i in 1 2 3 4 5; do cp $T/p $T/q; K=$(code); post --data-urlencode txtLoginId="$1" --data-urlencode txtEmailId="$2" --data-urlencode txtCode="$K" -d btnSend=Send; has 'does not match' || return 0; done; }
 has() { for w; do grep -q -- "$w" $T/p || return 1; done; }
 mails() { grep -c 'MESSAGE FOLLOWS' $MAIL; }
 lastmail() { awk '/MESSAGE FOLLOWS/ { m = "" } { m = m $0 "\n" } END { printf "%s", m }' $MAIL; }
@@ -30,6 +30,8 @@ n=$(mails); send testa ' a@example.com '
 check '5 send A' 'has "activation mail has been sent" && [ $(mails) = $((n + 1)) ] && lastmail | grep -q "To: a@example.com" && lastmail | grep -q "$GA"'
 send TESTB b@example.com
 check '5 send B' 'has "activation mail has been sent" && lastmail | grep -q "To: b@example.com" && lastmail | grep -q "$GB"'
+n=$(mails); cp $T/q $T/p; post -d txtLoginId=TESTB -d txtEmailId=b@example.com -d txtCode=$K -d btnSend=Send
+check '5 code used once' 'has "does not match" && [ $(mails) = $n ]'
 n=$(mails); send TESTA b@example.com
 check '6 unknown pair' 'has "No user is registered" && [ $(mails) = $n ]'
 send TESTC c@example.com

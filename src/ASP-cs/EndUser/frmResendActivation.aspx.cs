@@ -174,7 +174,10 @@ public partial class EndUser_frmResendActivation : BasePageUI
                 return false;
             }
             else
+            {
                 this.lblCaptchaError.Visible = false;
+                this.SetCaptcha();
+            }
 
             return true;
         }
