@@ -202,17 +202,17 @@ public partial class EndUser_frmResendActivation : BasePageUI
 
             if (response.ResponseString == "-1")
             {
-                this.lblLogonMsg.Text = System.Convert.ToString(MsgManager.GetMsgCodeValue("WAVTS8"));
+                this.lblLogonMsg.Text = MsgManager.GetMsgCodeValue("WAVTS8");
             }
             else if (response.ResponseString == "-2")
             {
-                this.lblLogonMsg.Text = System.Convert.ToString(MsgManager.GetMsgCodeValue("WAVTS7"));
+                this.lblLogonMsg.Text = MsgManager.GetMsgCodeValue("WAVTS7");
             }
             else
             {
                 User.ActivationGUID = response.ResponseString;
                 User.SendMailToUser(User, false);
-                this.lblLogonMsg.Text = System.Convert.ToString(ConfigManager.VTS_REGISTRATION_MESSAGE);
+                this.lblLogonMsg.Text = ConfigManager.VTS_REGISTRATION_MESSAGE;
             }
 
             this.DisplaySuccessMessage();
