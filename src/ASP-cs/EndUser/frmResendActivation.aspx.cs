@@ -192,8 +192,6 @@ public partial class EndUser_frmResendActivation : BasePageUI
     {
         try
         {
-            String pobjVTSConnectionString =  GenericConfigManager.WEBADMIN_CONN_STRING ;
-
             User User = new User();
             User.UserId = this.txtLoginId.Text.ToUpper();
             User.EMailId = GenericMethods.Compress(this.txtEmailId.Text);
