@@ -5,7 +5,7 @@ cd "$(dirname "$0")"
 SITE=$PWD/src/ASP-cs
 PACKAGES="mono-devel mono-fastcgi-server4 nginx-light libgdiplus postgresql unixodbc odbc-postgresql python3-aiosmtpd tesseract-ocr"
 dpkg -s $PACKAGES >/dev/null 2>&1 || { apt-get update -qq; DEBIAN_FRONTEND=noninteractive apt-get install -y -qq $PACKAGES >/dev/null; }
-pg_ctlcluster 15 main start 2>/dev/null || true
+pg_isready -qh localhost || { rm -f /run/postgresql/.s.PGSQL.5432*; pg_ctlcluster 15 main start; }
 runuser -u postgres -- psql -qc "CREATE ROLE webadmin LOGIN PASSWORD 'webadmin'" 2>/dev/null || true
 runuser -u postgres -- createdb -O webadmin webadmin 2>/dev/null || true
 PGPASSWORD=webadmin PGOPTIONS='-c client_min_messages=warning' psql -qh localhost -U webadmin webadmin -f "$SITE/App_Data/Users.sql"
